@@ -46,6 +46,7 @@ namespace UnityEngine
                 go.Remove();
             }
             doomed.Clear();
+            StopIdle();
             routines.RemoveAll(r => r.done);
         }
 
@@ -268,7 +269,6 @@ namespace UnityEngine
             destroyed = true;
             components.ForEach(c => c.destroyed = true);
             Engine.objects.Remove(this);
-            Engine.StopIdle();
         }
     }
 
