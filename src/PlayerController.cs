@@ -53,6 +53,7 @@ public class PlayerController : MonoBehaviour
                 // A held pointer cancels the particle fade and falling tween and restores full
                 // thrust.
                 StopCoroutine("DecreaseJetpackGass");
+                jetPackDecreased = false;
 
                 DOTween.Kill("FallDown");
 
@@ -83,7 +84,11 @@ public class PlayerController : MonoBehaviour
             else
             {
                 //reverse jetpack particles if player stop swiping
-                StartCoroutine("DecreaseJetpackGass");
+                if (!jetPackDecreased)
+                {
+                    jetPackDecreased = true;
+                    StartCoroutine("DecreaseJetpackGass");
+                }
 
                 //falling down until -0.3f -> from y positiion
                 if (transform.position.y > -0.3f)

@@ -136,6 +136,9 @@ public class GameTests
         s.Run("hold 1 0");
         Assert.InRange(player.position.x, -2f, -1.8f);
         Assert.InRange(player.rotation.eulerAngles.z, 21, 23);
+        Assert.Equal(100, s.player.jetpackL.maxParticles);
+        s.Run("wait 0.5");
+        Assert.Equal(0, s.player.jetpackL.maxParticles);
     }
 
     [Fact]
