@@ -35,7 +35,7 @@ public class Digger : MonoBehaviour
         {
             AimVector = new Vector3(-vx, vy, 1);
 
-            rb2d.AddTorque(10, ForceMode2D.Force);
+            rb2d.AddTorque(10, ForceMode2D.Impulse);
 
         }
 

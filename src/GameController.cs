@@ -188,8 +188,8 @@ public class GameController : MonoBehaviour
         DOTween.Kill("LevelUpMove");
         // Scores are cleared before the bar is refreshed so it shows the reset level.
         dataController.ResetScoreValues();
-        menuController.UpdateLevelProcessBar();
         playerController.ResetPlayer();
+        menuController.UpdateLevelProcessBar();
         playerController.transform.gameObject.SetActive(true);
         spawner.DeleteEnvironment();
         AnalyticsManager.ins.SendSessionStart();

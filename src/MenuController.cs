@@ -158,7 +158,7 @@ public class MenuController : MonoBehaviour
 
         if (!startPageCaptain.activeInHierarchy)
         {
-            StopCoroutine("StartPageTrainAnimation");
+            StopCoroutine("StartCaptainAnimation");
         }
     }
 

@@ -283,7 +283,7 @@ public class Spawner : MonoBehaviour
 
         // Counters go back to their starting values so the next WallSpawn begins again with the
         // start pair.
-        wallPositionY = 3.4f;
+        wallPositionY = 3.3f;
         wallId = 1;
         waveId = 1;
         cloudId = 1;
