@@ -29,10 +29,10 @@ public class Bullet : MonoBehaviour
         // The bullet lives 0.7 s in all: 0.5 s at full speed, then 0.2 s fading at half speed,
         // then it is destroyed.
         yield return new WaitForSeconds(0.5f);
-        transform.transform.GetComponent<SpriteRenderer>().DOFade(0f,0.2f);
+        transform.GetComponent<SpriteRenderer>().DOFade(0f,0.2f);
         speed /= 2;
         yield return new WaitForSeconds(0.2f);
-        Destroy(transform.transform.gameObject);
+        Destroy(transform.gameObject);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
@@ -48,7 +48,7 @@ public class Bullet : MonoBehaviour
             GameController.ins.menuController.ExplositionEffect(collision.transform.position);
             // The Enemy collider sits on a child, so the parent is destroyed to remove the whole
             // enemy. The other tags destroy the collider's own object.
-            Destroy(collision.transform.parent.transform.gameObject);
+            Destroy(collision.transform.parent.gameObject);
             // Every destroyed target is worth 100 points.
             GameController.ins.dataController.AddScore(100);
         }
@@ -56,21 +56,21 @@ public class Bullet : MonoBehaviour
         {
             Debug.Log("Train collision");
             GameController.ins.menuController.ExplositionEffect(collision.transform.position);
-            Destroy(collision.transform.transform.gameObject);
+            Destroy(collision.transform.gameObject);
             GameController.ins.dataController.AddScore(100);
         }
         if (collision.tag == "Digger")
         {
             Debug.Log("Digger collision");
             GameController.ins.menuController.ExplositionEffect(collision.transform.position);
-            Destroy(collision.transform.transform.gameObject);
+            Destroy(collision.transform.gameObject);
             GameController.ins.dataController.AddScore(100);
         }
         if (collision.tag == "Tnt")
         {
             Debug.Log("Tnt collision");
             GameController.ins.menuController.ExplositionEffect(collision.transform.position);
-            Destroy(collision.transform.transform.gameObject);
+            Destroy(collision.transform.gameObject);
             GameController.ins.dataController.AddScore(100);
         }
 

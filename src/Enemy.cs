@@ -15,7 +15,7 @@ public class Enemy : MonoBehaviour
     {
         // A parent flipped 180 degrees on Y marks an enemy on the left wall; the cast truncates,
         // so only near-exact values match.
-        if ((int)transform.parent.transform.rotation.eulerAngles.y == 180)
+        if ((int)transform.parent.rotation.eulerAngles.y == 180)
         {
             rightSide = false;  
             Debug.Log("Leftside true");
