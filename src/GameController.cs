@@ -131,9 +131,8 @@ public class GameController : MonoBehaviour
 
         playerController.transform.DORotate(Vector3.zero, 0.1f);
 
-        Vector3 playerTransform = playerController.transform.position;
         // The tween id lets NextLevel and Replay kill this rise before resetting the player.
-        playerController.transform.DOMoveY(playerTransform.y + 20f, 2f, false).SetId("LevelUpMove");
+        playerController.transform.DOMoveY(playerController.transform.position.y + 20f, 2f, false).SetId("LevelUpMove");
 
 
         dataController.LevelUp();

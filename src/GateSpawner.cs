@@ -31,9 +31,7 @@ public class GateSpawner : MonoBehaviour
     bool GateCrateChange()
     {
         // Range(0, 100) yields 0 to 99, so a gate appears on about 80 percent of walls.
-        int _numberChange = Random.Range(0, 100);
-
-        if (_numberChange < 80)
+        if (Random.Range(0, 100) < 80)
         {
             return true;
         }

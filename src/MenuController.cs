@@ -181,7 +181,7 @@ public class MenuController : MonoBehaviour
 
     public void ExplositionEffect(Vector3 explositonPosition )
     {
-        GameObject explosition = Instantiate(explositonPrefab, explositonPosition, new Quaternion(0, 0, 0, 0), transform);
+        Instantiate(explositonPrefab, explositonPosition, new Quaternion(0, 0, 0, 0), transform);
 
     }
 }

@@ -225,7 +225,6 @@ public class PlayerController : MonoBehaviour
         GameController.ins.mainCamera.transform.position = new Vector3(0, 3, -10);
         GetComponent<SpriteRenderer>().DOFade(1, 0.1f);
         captain.transform.GetComponent<SpriteRenderer>().color = Color.white;
-        captain.transform.GetComponent<SpriteRenderer>().color = Color.white;
 
         transform.rotation = new Quaternion(0, 0, 0, 0);
         transform.position = new Vector3(0, 1, 0);

@@ -38,8 +38,7 @@ public class Train : MonoBehaviour
         while (true)
         {
             // A 0.1 unit step every 0.1 s gives about 1 unit per second. Only x is tweened.
-            Vector3 targetVector = new Vector3(transform.position.x + 0.1f * direction, 0, 0);
-            transform.DOMoveX(targetVector.x, 0.1f);
+            transform.DOMoveX(transform.position.x + 0.1f * direction, 0.1f);
             yield return new WaitForSeconds(0.1f);
         }
 
