@@ -12,17 +12,17 @@ public class GateSpawner : MonoBehaviour
 
             // The all-zero quaternion is not a valid rotation; the flip below replaces it only on
             // walls turned 180 degrees.
-            GameObject _gate = Instantiate(GameController.ins.spawner.gatePrefab, transform.position, new Quaternion(0, 0, 0, 0), transform);
+            GameObject gate = Instantiate(GameController.ins.spawner.gatePrefab, transform.position, new Quaternion(0, 0, 0, 0), transform);
 
             // Only walls turned 180 degrees on Z get their gates mirrored.
             if((int)transform.rotation.eulerAngles.z == 180)
             {
-                _gate.transform.rotation = new Quaternion(0, 180, 0, 0);
+                gate.transform.rotation = new Quaternion(0, 180, 0, 0);
             }
 
 
-            _gate.transform.localScale = new Vector3(2.5f, 2.5f, 1);
-            _gate.transform.localPosition = new Vector3(-3, CalculateRandomY(), 0);
+            gate.transform.localScale = new Vector3(2.5f, 2.5f, 1);
+            gate.transform.localPosition = new Vector3(-3, CalculateRandomY(), 0);
 
 
         }
@@ -49,11 +49,11 @@ public class GateSpawner : MonoBehaviour
 
     public void CreateTelpher()
     {
-        GameObject _gate = Instantiate(GameController.ins.spawner.telpherPrefab, transform.position, new Quaternion(0, 0, 0, 0), transform);
+        GameObject telpher = Instantiate(GameController.ins.spawner.telpherPrefab, transform.position, new Quaternion(0, 0, 0, 0), transform);
 
         if ((int)transform.rotation.eulerAngles.z == 180)
         {
-            _gate.transform.rotation = new Quaternion(0, 180, 0, 0);
+            telpher.transform.rotation = new Quaternion(0, 180, 0, 0);
         }
 
     }
@@ -62,16 +62,16 @@ public class GateSpawner : MonoBehaviour
     {
         // Needs at least one prefab in obstacleRockPrefabs; an empty array fails at the index.
         int randomPick = Random.Range(0, GameController.ins.spawner.obstacleRockPrefabs.Length);
-        GameObject _gate = Instantiate(GameController.ins.spawner.obstacleRockPrefabs[randomPick], transform.position, new Quaternion(0, 0, 0, 0), transform);
+        GameObject obstacle = Instantiate(GameController.ins.spawner.obstacleRockPrefabs[randomPick], transform.position, new Quaternion(0, 0, 0, 0), transform);
 
 
         if ((int)transform.rotation.eulerAngles.z == 180)
         {
-            _gate.transform.rotation = new Quaternion(0, 180, 0, 0);
+            obstacle.transform.rotation = new Quaternion(0, 180, 0, 0);
         }
 
-        _gate.transform.localScale = new Vector3(0.9f, 0.6f, 1);
-        _gate.transform.localPosition = new Vector3(-1.5f, CalculateRandomY(), 0);
+        obstacle.transform.localScale = new Vector3(0.9f, 0.6f, 1);
+        obstacle.transform.localPosition = new Vector3(-1.5f, CalculateRandomY(), 0);
 
 
     }
