@@ -7,7 +7,7 @@ public class GateSpawner : MonoBehaviour
 
     public void CreateGate()
     {
-        if (GateCrateChange())
+        if (GateCreateChance())
         {
 
             // The all-zero quaternion is not a valid rotation; the flip below replaces it only on
@@ -28,7 +28,7 @@ public class GateSpawner : MonoBehaviour
         }
     }
 
-    bool GateCrateChange()
+    bool GateCreateChance()
     {
         // Range(0, 100) yields 0 to 99, so a gate appears on about 80 percent of walls.
         if (Random.Range(0, 100) < 80)
@@ -58,7 +58,7 @@ public class GateSpawner : MonoBehaviour
 
     }
 
-    public void ObstacleWallSpan()
+    public void ObstacleWallSpawn()
     {
         // Needs at least one prefab in obstacleRockPrefabs; an empty array fails at the index.
         int randomPick = Random.Range(0, GameController.ins.spawner.obstacleRockPrefabs.Length);

@@ -143,7 +143,7 @@ public class Spawner : MonoBehaviour
             // barrelCreatedPrev stops barrels on two pairs in a row.
             if (GameController.ins.dataController.currentLevel > 6)
             {
-                if (BarrelChangeFactor() && !barrelCreatedPrev)
+                if (BarrelChanceFactor() && !barrelCreatedPrev)
                 {
                     barrelCreatedPrev = true;
                     while (tntBarrelCount < 1)
@@ -171,7 +171,7 @@ public class Spawner : MonoBehaviour
 
             // The 30% telpher roll happens at every level. Below level 4 a won roll still falls
             // through to gates from level 2 on. A telpher replaces both gates on a pair.
-            if (TelpherCreateChange() && GameController.ins.dataController.currentLevel > 3)
+            if (TelpherCreateChance() && GameController.ins.dataController.currentLevel > 3)
             {
                 leftWall.GetComponent<GateSpawner>().CreateTelpher();
             }
@@ -185,8 +185,8 @@ public class Spawner : MonoBehaviour
             // Obstacles start at level 6.
             if (GameController.ins.dataController.currentLevel > 5)
             {
-                leftWall.GetComponent<GateSpawner>().ObstacleWallSpan();
-                rightWall.GetComponent<GateSpawner>().ObstacleWallSpan();
+                leftWall.GetComponent<GateSpawner>().ObstacleWallSpawn();
+                rightWall.GetComponent<GateSpawner>().ObstacleWallSpawn();
             }
 
         }
@@ -208,7 +208,7 @@ public class Spawner : MonoBehaviour
             }
             else
             {
-                if (TelpherCreateChange())
+                if (TelpherCreateChance())
                 {
                     leftWall.GetComponent<GateSpawner>().CreateTelpher();
                 }
@@ -221,7 +221,7 @@ public class Spawner : MonoBehaviour
             wallId++;
         }
     }
-    private bool TelpherCreateChange()
+    private bool TelpherCreateChance()
     {
         // Integer range 0 to 99, so this gives a 30% chance.
         if (Random.Range(0, 100) < 30)
@@ -233,7 +233,7 @@ public class Spawner : MonoBehaviour
         Debug.Log("There is no Telpher in this wall");
         return false;
     }
-    private bool BarrelChangeFactor()
+    private bool BarrelChanceFactor()
     {
         // Integer range 0 to 100, so this is 50 of 101.
         if (Random.Range(0, 101) < 50)
